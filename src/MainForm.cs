@@ -61,8 +61,7 @@ namespace TorviRel
                 string request;
                 while ((request = reader.ReadLine()) != null)
                 {
-                    string line = request;
-                    writer.WriteLine((string)Invoke(new Func<string>(() => HandleRequest(line))));
+                    writer.WriteLine((string)Invoke(new Func<string>(() => HandleRequest(request))));
                 }
             }
             catch (Exception exception) { reason = exception.Message; }
