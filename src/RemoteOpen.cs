@@ -73,7 +73,7 @@ namespace TorviRel
 
         /// <summary>
         /// The target is expected to come from TryNormalize and to have been approved, because it
-        /// is not validated again here. Process.Start can also throw Win32Exception.
+        /// is not validated again here. Process.Start throws Win32Exception when it cannot start it.
         /// </summary>
         internal static void Launch(string kind, string target)
         {
@@ -85,7 +85,9 @@ namespace TorviRel
                 // An application given by full path starts in its own folder.
                 start.WorkingDirectory = Path.GetDirectoryName(target);
             }
-            if (Process.Start(start) == null) throw new InvalidOperationException("Windows did not start the requested item.");
+            // A null result is not a failure: the shell handed the item to a program already running,
+            // such as an open browser.
+            Process.Start(start);
         }
     }
 
